@@ -53,7 +53,9 @@ public static class Program
 			Engine.Frame();
 			return;
 		case "press":
+			// One more frame, so that show tells what came of the press.
 			Engine.Press(rest);
+			Engine.Frame();
 			Engine.Frame();
 			return;
 		case "key":

@@ -143,7 +143,14 @@ namespace UnityEngine
 			float content;
 			_contentHeight.TryGetValue(key, out content);
 			_groups.Push(new Group { height = visible, scrollKey = key });
-			return new Vector2(0, Mathf.Clamp(scrollPosition.y, 0, Mathf.Max(content - visible, 0)));
+			return Scrolled(new Vector2(0, Mathf.Clamp(scrollPosition.y, 0, Mathf.Max(content - visible, 0))), content, null);
+		}
+
+		/// <summary>A scroll view is recorded with its position and the height of its content.</summary>
+		private static Vector2 Scrolled(Vector2 position, float content, Rect? rect)
+		{
+			_pass.Add(new Record { Kind = "ScrollView", Text = string.Format("y {0:0} of {1:0}", position.y, content), Style = string.Empty, Rect = rect });
+			return position;
 		}
 
 		public static bool Button(Rect position, string text) { return Draw("Button", text, null, "button", position, null); }
@@ -158,7 +165,7 @@ namespace UnityEngine
 		/// <summary>The position is held within 0 and the view's size less the visible size.</summary>
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical)
 		{
-			return new Vector2(Mathf.Clamp(scrollPosition.x, 0, Mathf.Max(viewRect.width - position.width, 0)), Mathf.Clamp(scrollPosition.y, 0, Mathf.Max(viewRect.height - position.height, 0)));
+			return Scrolled(new Vector2(Mathf.Clamp(scrollPosition.x, 0, Mathf.Max(viewRect.width - position.width, 0)), Mathf.Clamp(scrollPosition.y, 0, Mathf.Max(viewRect.height - position.height, 0))), viewRect.height, position);
 		}
 
 		public static void EndScrollView() { }
