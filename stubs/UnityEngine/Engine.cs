@@ -325,6 +325,7 @@ namespace UnityEngine
 				{
 					clone = (Component)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
 					clone.awoken = clone.started = false;
+					clone.id = Object.NextId();
 					if (clone is Renderer)
 						((Renderer)clone).ownMaterial = false;
 				}

@@ -10,8 +10,10 @@ namespace UnityEngine
 	{
 		private static int _lastId;
 		private string _name = string.Empty;
-		internal readonly int id = ++_lastId;
+		internal int id = NextId();
 		internal bool destroyed;
+
+		internal static int NextId() { return ++_lastId; }
 
 		public virtual string name { get { return _name; } set { _name = value; } }
 
