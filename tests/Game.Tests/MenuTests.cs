@@ -53,7 +53,7 @@ public class MenuTests : GameTest
 		Press("ButtonLeft");
 		Engine.Frame();
 		Assert.True(Drew("1"));
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < 4; i++)
 			Press("ButtonRight");
 		Engine.Frame();
 		Assert.True(Drew(" x 45"));
