@@ -51,9 +51,11 @@ public static class Program
 			if (words[0] == "move")
 				Engine.MouseMove(xy[0], xy[1]);
 			Engine.Frame();
+			// A click and a press get one more frame, so that show tells what came of them.
+			if (words[0] == "click")
+				Engine.Frame();
 			return;
 		case "press":
-			// One more frame, so that show tells what came of the press.
 			Engine.Press(rest);
 			Engine.Frame();
 			Engine.Frame();
