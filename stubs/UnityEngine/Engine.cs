@@ -128,9 +128,9 @@ namespace UnityEngine
 				Frame();
 		}
 
-		public static void MouseDown(float x, float y) { Input.Set(x, y, true, false, true); }
-		public static void MouseMove(float x, float y) { Input.Set(x, y, false, false, Input.held); }
-		public static void MouseUp(float x, float y) { Input.Set(x, y, false, true, false); }
+		public static void MouseDown(float x, float y) { Input.Set(x, y, true, false); }
+		public static void MouseMove(float x, float y) { Input.Set(x, y, false, false); }
+		public static void MouseUp(float x, float y) { Input.Set(x, y, false, true); }
 		public static void KeyDown(KeyCode key) { Input.keyDown = key; }
 
 		/// <summary>The next GUI pass presses the first button of that text (or style name, where it has no text).</summary>

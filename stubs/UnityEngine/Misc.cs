@@ -32,17 +32,16 @@ namespace UnityEngine
 	/// <summary>Mouse button 0 is also "Fire1"; downs, ups and key downs hold for one frame.</summary>
 	public static class Input
 	{
-		internal static bool down, up, held;
+		internal static bool down, up;
 		internal static KeyCode keyDown = KeyCode.None;
 
 		public static Vector3 mousePosition { get; private set; }
 
-		internal static void Set(float x, float y, bool isDown, bool isUp, bool isHeld)
+		internal static void Set(float x, float y, bool isDown, bool isUp)
 		{
 			mousePosition = new Vector3(x, y, 0);
 			down = isDown;
 			up = isUp;
-			held = isHeld;
 		}
 
 		internal static void EndFrame()
@@ -54,7 +53,6 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			EndFrame();
-			held = false;
 			mousePosition = Vector3.zero;
 		}
 
@@ -65,7 +63,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && key == keyDown; }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public static class Screen
 	{
@@ -73,7 +71,7 @@ namespace UnityEngine
 		public static int height { get { return 600; } }
 	}
 
-	public enum SystemLanguage { English = 10, French = 14, German = 15, Italian = 21, Portuguese = 28, Spanish = 34, Unknown = 42 }
+	public enum SystemLanguage { English = 10, Spanish = 34 }
 
 	public static class Application
 	{
@@ -145,5 +143,5 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill }
 }

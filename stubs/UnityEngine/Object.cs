@@ -29,8 +29,6 @@ namespace UnityEngine
 
 		public static implicit operator bool(Object o) { return o != null; }
 
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
 		/// <summary>Removed at the end of the frame; a game object takes its children with it.</summary>
 		public static void Destroy(Object obj)
 		{
@@ -292,8 +290,6 @@ namespace UnityEngine
 		}
 
 		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index) { return children[index]; }
 
 		/// <summary>A direct child by name, active or not.</summary>
 		public Transform FindChild(string name)
