@@ -89,17 +89,18 @@ namespace UnityEngine
 			Record r = new Record { Kind = kind, Text = text ?? string.Empty, Image = image == null ? null : image.name, Style = style == null ? string.Empty : style.name, Rect = rect };
 			_pass.Add(r);
 			if (!rect.HasValue)
-				Place(Option(options, true, LineHeight));
+				Place(Height(options, LineHeight));
 			if (kind != "Button" || pressLabel == null || (r.Text != string.Empty ? r.Text : r.Style) != pressLabel)
 				return false;
 			pressLabel = null;
 			return true;
 		}
 
-		internal static float Option(GUILayoutOption[] options, bool height, float otherwise)
+		/// <summary>The Height option among the options, else the given height.</summary>
+		internal static float Height(GUILayoutOption[] options, float otherwise)
 		{
 			foreach (GUILayoutOption o in options ?? new GUILayoutOption[0])
-				if (o.isHeight == height)
+				if (o.isHeight)
 					return o.value;
 			return otherwise;
 		}
@@ -114,7 +115,7 @@ namespace UnityEngine
 
 		internal static void Push(bool horizontal, float height) { _groups.Push(new Group { horizontal = horizontal, height = height }); }
 
-		internal static void Pop(float atLeast)
+		internal static void Pop()
 		{
 			if (_groups.Count == 0)
 				return;
@@ -122,7 +123,7 @@ namespace UnityEngine
 			if (g.scrollKey != null)
 				_contentHeight[g.scrollKey] = g.used;
 			if (g.height < 0 || g.scrollKey != null)
-				Place(Mathf.Max(g.scrollKey != null ? g.height : g.used, atLeast));
+				Place(g.scrollKey != null ? g.height : g.used);
 		}
 
 		/// <summary>A layout scroll view gets what its area has left below the controls before it.</summary>
@@ -185,18 +186,18 @@ namespace UnityEngine
 		public static void BeginArea(Rect screenRect) { GUI.Push(false, screenRect.height); }
 		public static void BeginArea(Rect screenRect, string text) { GUI.Push(false, screenRect.height); }
 		public static void BeginArea(Rect screenRect, string text, GUIStyle style) { GUI.Push(false, screenRect.height); }
-		public static void EndArea() { GUI.Pop(0); }
+		public static void EndArea() { GUI.Pop(); }
 		public static void BeginVertical(params GUILayoutOption[] options) { GUI.Push(false, -1); }
-		public static void EndVertical() { GUI.Pop(0); }
+		public static void EndVertical() { GUI.Pop(); }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { BeginHorizontal(null, null, options); }
 
 		public static void BeginHorizontal(string text, GUIStyle style, params GUILayoutOption[] options)
 		{
 			GUI.Push(true, -1);
-			GUI.Place(GUI.Option(options, true, 0));
+			GUI.Place(GUI.Height(options, 0));
 		}
 
-		public static void EndHorizontal() { GUI.Pop(0); }
+		public static void EndHorizontal() { GUI.Pop(); }
 		public static void FlexibleSpace() { }
 		public static void Space(float pixels) { GUI.Place(pixels); }
 
@@ -209,6 +210,6 @@ namespace UnityEngine
 		/// <summary>Held within 0 and the content that the previous pass measured, less the visible height.</summary>
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return GUI.BeginLayoutScroll(scrollPosition); }
 
-		public static void EndScrollView() { GUI.Pop(0); }
+		public static void EndScrollView() { GUI.Pop(); }
 	}
 }
