@@ -37,23 +37,27 @@ public static class Program
 				Engine.Out.WriteLine(Usage);
 			return;
 		case "click":
+			if (!point)
+				break;
+			Engine.MouseDown(xy[0], xy[1]);
+			Engine.Frame();
+			Engine.MouseUp(xy[0], xy[1]);
+			Engine.Frame();
+			// A click and a press get one more frame, so that show tells what came of them.
+			Engine.Frame();
+			return;
 		case "down":
 		case "move":
 		case "up":
 			if (!point)
 				break;
-			if (words[0] == "click" || words[0] == "down")
+			if (words[0] == "down")
 				Engine.MouseDown(xy[0], xy[1]);
-			if (words[0] == "click")
-				Engine.Frame();
-			if (words[0] == "click" || words[0] == "up")
+			else if (words[0] == "up")
 				Engine.MouseUp(xy[0], xy[1]);
-			if (words[0] == "move")
+			else
 				Engine.MouseMove(xy[0], xy[1]);
 			Engine.Frame();
-			// A click and a press get one more frame, so that show tells what came of them.
-			if (words[0] == "click")
-				Engine.Frame();
 			return;
 		case "press":
 			Engine.Press(rest);

@@ -189,7 +189,7 @@ namespace UnityEngine
 		{
 			hitInfo = new RaycastHit();
 			float nearest = float.MaxValue;
-			foreach (Collider c in FindSceneObjectsOfType(typeof(Collider)))
+			foreach (Collider c in Object.FindSceneObjectsOfType(typeof(Collider)))
 			{
 				if (!c.Live || !c.Contains(ray.origin.x, ray.origin.y))
 					continue;
@@ -203,17 +203,15 @@ namespace UnityEngine
 			return hitInfo.collider != null;
 		}
 
-		private static Object[] FindSceneObjectsOfType(System.Type type) { return Object.FindSceneObjectsOfType(type); }
-
 		internal static void Step()
 		{
 			float dt = Time.deltaTime;
 			List<Collider> colliders = new List<Collider>();
-			foreach (Collider c in FindSceneObjectsOfType(typeof(Collider)))
+			foreach (Collider c in Object.FindSceneObjectsOfType(typeof(Collider)))
 				if (c.Live)
 					colliders.Add(c);
 			List<Collider> moving = new List<Collider>();
-			foreach (Rigidbody body in FindSceneObjectsOfType(typeof(Rigidbody)))
+			foreach (Rigidbody body in Object.FindSceneObjectsOfType(typeof(Rigidbody)))
 			{
 				if (body.useGravity)
 					body.velocity += gravity * dt;
