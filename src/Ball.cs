@@ -74,7 +74,7 @@ public class Ball : MonoBehaviour {
 		}
 		else if(collision.collider.gameObject.tag == "RightWall" && !hasExploded)
 		{
-			collision.collider.gameObject.GetComponent<Wall>().hitWall(GetComponent<Rigidbody>().velocity.x/200);
+			collision.collider.gameObject.GetComponent<Wall>().hitWall(_lastVelocity.x/200);
 			gameObject.GetComponent<Rigidbody>().velocity = new Vector3(-_lastVelocity.x,_lastVelocity.y,_lastVelocity.z);
 			GameObject.Find("Main Camera").GetComponent<Global>().hasTouchedWall = true;
 			AudioManager.SetAudioPlay(AudioManager.SoundType.SFX,Resources.Load("Sounds/FX/rebotarBola") as AudioClip,false);

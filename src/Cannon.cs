@@ -165,7 +165,7 @@ public class Cannon : MonoBehaviour
 				}
 		  	}
 			
-			GetComponent<Sprite>().Play("Aim",false,true);	//Tiene dos animaciones: Aim (en movimiento) y Shoot (cuando se lanza)
+			if (_ready) GetComponent<Sprite>().Play("Aim",false,true);	//Tiene dos animaciones: Aim (en movimiento) y Shoot (cuando se lanza)
 		}	
 	}
 	
@@ -185,6 +185,7 @@ public class Cannon : MonoBehaviour
 
 	public void Shot(Vector3 force)
 	{
+		if (!_ready || _currBall == null) return;
 		_ready = false;
 		
 		GameObject.Find("Main Camera").GetComponent<Global>().ShotBall(_currBall.GetComponent<Ball>().color);

@@ -95,7 +95,7 @@ public class Global : MonoBehaviour
 				tabs++;
 				if (tabs == 3 && !onStart)
 				{
-					column = (column + 1) % 8;
+					column = (column + 1) % _MatrixW;
 					tabs = 1;
 				}
 			}

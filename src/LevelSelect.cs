@@ -253,7 +253,7 @@ public class LevelSelect : MonoBehaviour {
 					if (_amountOfBalls == 3) {
 						if (_onStart) {
 						} else {
-							_column = (_column+1)%8;
+							_column = (_column+1)%(_MatrixW);
 							_amountOfBalls = 1;
 						}
 					}

@@ -125,7 +125,7 @@ public class SaveAndLoad : MonoBehaviour
 		
 	    // FileMode.Create truncates an existing save, so a failed write leaves the file partly
 	    // written.
-	    Stream stream = File.Open(filePath, FileMode.Create);
+	    using Stream stream = File.Open(filePath, FileMode.Create);
     	BinaryFormatter bformatter = new BinaryFormatter();
     
 		bformatter.Binder = new VersionDeserializationBinder();
@@ -145,7 +145,7 @@ public class SaveAndLoad : MonoBehaviour
 		
 		if (System.IO.File.Exists(filePath))
 		{
-			Stream stream = File.Open(filePath, FileMode.Open);
+			using Stream stream = File.Open(filePath, FileMode.Open);
     		BinaryFormatter bformatter = new BinaryFormatter();
 			
 			bformatter.Binder = new VersionDeserializationBinder();

@@ -32,7 +32,7 @@ public class SoundPlayer : MonoBehaviour {
 			//Pasamos a reproducir el sonido que hallamos solicitado
 			StopCoroutine("playSound");
 
-			StartCoroutine(playSound(name));	
+			StartCoroutine("playSound", name);	
 		}
 	}
 	

@@ -77,7 +77,7 @@ public class Sprite : MonoBehaviour {
 
 	/// <summary>
 	/// Adds a clip to play after the current SpriteAnimation completes its loops. The clip is later
-	/// started by name, with default arguments.
+	/// started by name, from a random frame when random is set.
 	/// </summary>
 	public void Enqueue(string name,bool random = false, bool destroy = false, int fps = 0)
 	{
@@ -90,17 +90,11 @@ public class Sprite : MonoBehaviour {
 		{
 			if(anim.animName == name)
 			{			
-				Animation = anim;
-				int frame = 0;
-				if (random == true)
-				{
-					frame = Random.Range(0,Animation.TotalFrames - 1);					
-				}
 				if (fps != 0)
 				{
 					anim.SetFPS(fps);
 				}
-				Animation.Offset = frame;
+				anim.Random = random;
 				_animationQueue.Enqueue(anim);
 			}
 		}
@@ -269,7 +263,7 @@ public class Sprite : MonoBehaviour {
 		if (_animationQueue.Count > 0)
 		{
 			SpriteClip anim = _animationQueue.Dequeue();
-			this.Play(anim.animName, false, false, 0);
+			this.Play(anim.animName, anim.Random, false, 0);
 		}
 
 	}
@@ -287,6 +281,7 @@ public class Sprite : MonoBehaviour {
 				{
 					i = 0;
 					loop ++;
+					continue;
 				}
 				renderer.material.SetTexture("_MainTex", timeline[j].texture);
 				renderer.material.SetTextureOffset("_MainTex",timeline[j].SetFrame(i).Value);	

@@ -110,6 +110,17 @@ public class MenuTests : GameTest
 		Assert.Equal(new[] { 128, 158, 188 }, balls.Where(r => r.y == 270).Take(3).Select(r => (int)r.x));
 		Assert.Equal(new[] { 113, 143, 173, 233 }, balls.Where(r => r.y == 240).Take(4).Select(r => (int)r.x));
 		Assert.Equal(9, balls.Count(r => r.y == 240));
+
+		// A gap after the eighth ball of a row moves on to the ninth cell.
+		string level = Path.Combine(Application.dataPath, "Resources", "Levels", "level50.txt");
+		File.WriteAllText(level, "1\t1\t1\t1\t1\t1\t1\t\t\t2\r\n");
+		Setup.LevelReached = 50;
+		Load("LevelSelect");
+		Press("50");
+		File.Delete(level);
+		balls = Engine.Drawn.Where(r => r.Style == "BoxBallPreview").Select(r => r.Rect.Value).ToList();
+		Assert.Equal(new[] { "ball1", "ball1", "ball1", "ball1", "ball1", "ball1", "ball1", "ball2" }, Engine.Drawn.Where(r => r.Style == "BoxBallPreview").Select(r => r.Image));
+		Assert.Equal(60, balls[7].x - balls[6].x);
 	}
 
 	[Fact]

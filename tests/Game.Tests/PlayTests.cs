@@ -93,6 +93,13 @@ public class PlayTests : GameTest
 	public void ABallBouncesOnTheFloorOutsideTheGridAndLandsInAFreeFloorCell()
 	{
 		StartLevel(0);
+		Ball dropped = Drop(-48, 40, 2);
+		Engine.Wait(1);
+		Assert.Equal(Wall, dropped.transform.parent);
+		Assert.Null(dropped.GetComponent<Rigidbody>());
+		Assert.Equal(new Vector3(-48, 6, 0), dropped.transform.localPosition);
+		Assert.Equal(5, Grid.Count);
+
 		Ball ball = Waiting;
 		Find<Cannon>("Cannon").Shot(new Vector3(100, -100, 0));
 		while (ball.GetComponent<Rigidbody>().velocity.y < 0)
@@ -101,14 +108,6 @@ public class PlayTests : GameTest
 		Assert.Equal(120, ball.GetComponent<Rigidbody>().velocity.y, 3);
 		Assert.Equal(85, ball.GetComponent<Rigidbody>().velocity.x, 3);
 		Assert.Contains("Sound: rebotarBola", Log.ToString());
-
-		Ball dropped = Drop(-48, 40, 2);
-		Engine.Wait(1);
-		Assert.Equal(Wall, dropped.transform.parent);
-		Assert.Null(dropped.GetComponent<Rigidbody>());
-		Assert.Equal(new Vector3(-48, 6, 0), dropped.transform.localPosition);
-		Assert.Equal(5, Grid.Count);
-		Assert.True(Waiting != null);
 	}
 
 	[Fact]
@@ -247,9 +246,16 @@ public class PlayTests : GameTest
 	[Fact]
 	public void EscapePausesATapResumesEscapeTwiceLeavesAndFireShoots()
 	{
-		StartLevel(0);
+		Setup.CurrentLevel = 0;
+		Load("GamePlay");
+		Press("FIRE");
+		Click(new Vector3(400, 300, 0));
 		Press("FIRE");
 		Assert.Equal(new Vector3(0.85f, 0.85f, 0), Balls.Single(b => b.GetComponent<Rigidbody>() != null).GetComponent<Rigidbody>().velocity);
+		// Before a ball is ready, and again after the shot, FIRE does nothing.
+		Press("FIRE");
+		Assert.Equal(1, Global.levelBallCounter);
+		Assert.DoesNotContain("Exception", Log.ToString());
 		Key(KeyCode.Escape);
 		Assert.True(Global.IsPaused());
 		float x = Wall.position.x;
@@ -282,11 +288,20 @@ public class PlayTests : GameTest
 		Engine.Frame();
 		Assert.Equal(new Vector2(-0.25f, 0.25f), sprite.renderer.material.GetTextureScale("_MainTex"));
 		Assert.Equal(new Vector2(0.25f, 0.5f), sprite.renderer.material.GetTextureOffset("_MainTex"));
-		sprite.Enqueue("Blink");
+		Find<Cannon>("Cannon").nextBlinkTime = float.MaxValue;
+		// A seed whose first pick of a start frame is not 0.
+		UnityEngine.Random.seed = 1;
+		sprite.Enqueue("Blink", true);
+		Assert.Equal("Shoot", sprite.Animation.animName);
 		Engine.Wait(0.5f);
 		Assert.Equal("Blink", sprite.Animation.animName);
 		Engine.Wait(1);
 		Assert.False(sprite.IsPlaying());
+		// Played again plainly, Blink shows its second cell from frame 2.
+		sprite.setFliped(false);
+		sprite.Play("Blink");
+		Engine.Wait(0.16f);
+		Assert.Equal(new Vector2(0.5f, 0.75f), sprite.renderer.material.GetTextureOffset("_MainTex"));
 
 		sprite.Play();
 		Engine.Wait(2);
