@@ -118,9 +118,9 @@ public class MenuTests : GameTest
 		Load("LevelSelect");
 		Press("50");
 		File.Delete(level);
-		balls = Engine.Drawn.Where(r => r.Style == "BoxBallPreview").Select(r => r.Rect.Value).ToList();
-		Assert.Equal(new[] { "ball1", "ball1", "ball1", "ball1", "ball1", "ball1", "ball1", "ball2" }, Engine.Drawn.Where(r => r.Style == "BoxBallPreview").Select(r => r.Image));
-		Assert.Equal(60, balls[7].x - balls[6].x);
+		var row = Engine.Drawn.Where(r => r.Style == "BoxBallPreview").ToList();
+		Assert.Equal(new[] { "ball1", "ball1", "ball1", "ball1", "ball1", "ball1", "ball1", "ball2" }, row.Select(r => r.Image));
+		Assert.Equal(60, row[7].Rect.Value.x - row[6].Rect.Value.x);
 	}
 
 	[Fact]

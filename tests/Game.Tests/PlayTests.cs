@@ -298,7 +298,6 @@ public class PlayTests : GameTest
 		Engine.Wait(1);
 		Assert.False(sprite.IsPlaying());
 		// Played again plainly, Blink shows its second cell from frame 2.
-		sprite.setFliped(false);
 		sprite.Play("Blink");
 		Engine.Wait(0.16f);
 		Assert.Equal(new Vector2(0.5f, 0.75f), sprite.renderer.material.GetTextureOffset("_MainTex"));
