@@ -63,9 +63,6 @@ public class AudioManager : MonoBehaviour {
 	/// </param>
 	public static void SetAudioPlay(SoundType st, AudioClip clip, bool loop = false)
 	{
-
-		AudioManager AM = FindSceneObjectsOfType(typeof(AudioManager))[0] as AudioManager;
-
 		switch (st)
 		{
 		    case SoundType.SFX:
@@ -85,10 +82,6 @@ public class AudioManager : MonoBehaviour {
 	/// </summary>
 	public static void SetAudioVolume(SoundType st, float volume)
 				{
-					
-					AudioManager AM = FindSceneObjectsOfType(typeof(AudioManager))[0] as AudioManager;
-
-
 					switch(st)
 		{
 					case SoundType.SFX:

@@ -139,8 +139,6 @@ public class Ball : MonoBehaviour {
 	
 	public void Fall()
 	{
-		Vector3 vec = gameObject.transform.position;
-		gameObject.transform.position = vec;
 		gameObject.AddComponent<Rigidbody>();
 		gameObject.GetComponent<Rigidbody>().useGravity = false;
 		gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0,-150,0);

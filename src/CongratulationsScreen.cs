@@ -19,7 +19,7 @@ public class CongratulationsScreen : MonoBehaviour {
 		tapToContinue.renderer.material.SetTexture("_MainTex",  Resources.Load("Textures/GUI/Controls/tap_"+gameSetup.language) as Texture);
 		
 		// The flag has to be set before Save so that the stored data records the win.
-		gameSetup.GetComponent<GameSetup>().hasBeatenGame = true;
+		gameSetup.hasBeatenGame = true;
 		gameSetup.GetComponent<SaveAndLoad>().Save();
 		AudioManager.SetAudioPlay(AudioManager.SoundType.Music, 
 		                          Resources.Load("Sounds/FX/victoria") as AudioClip, false);

@@ -218,8 +218,6 @@ public class LevelSelect : MonoBehaviour {
 			Debug.Log("level not accesible");
 		} else {
 			int c = -1;
-			string _stringBall;
-			int _ball = 0;
 			int _line = 0;
 			int _column = 0;
 			int _intBall = -1;

@@ -44,7 +44,7 @@ public class Main : MonoBehaviour
 		yesLabel = langManager.GetText("YES");
 		noLabel = langManager.GetText("NO");
 		
-		GUITextSkin = gameSetup.GetComponent<GameSetup>().GUITextSkin;
+		GUITextSkin = gameSetup.GUITextSkin;
 		
 		// Starts the menu music only when it is not already playing, so returning from other menu
 		// scenes does not restart it.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
-using System.Security.Cryptography;
 
 /// <summary>
 /// Serialized field by field, so the file layout depends on these key names and on maxLevels.
@@ -130,7 +129,6 @@ public class SaveAndLoad : MonoBehaviour
     
 		bformatter.Binder = new VersionDeserializationBinder();
     	bformatter.Serialize(stream, sData);
-    	stream.Close(); 
 	}
 		
 	public void Load()
@@ -150,7 +148,6 @@ public class SaveAndLoad : MonoBehaviour
 			
 			bformatter.Binder = new VersionDeserializationBinder();
 			sData = (SaveData)bformatter.Deserialize(stream);
-			stream.Close();
 
 			gameSetup.GetComponent<GameSetup>().Mute = sData.mute;
 			gameSetup.GetComponent<GameSetup>().hasBeatenGame = sData.hasBeatenGame;
@@ -187,12 +184,10 @@ public sealed class VersionDeserializationBinder : System.Runtime.Serialization.
 			if(typeName != typeof(SaveData).FullName)
 				throw new System.Runtime.Serialization.SerializationException("Unexpected type in save file: " + typeName);
 			
-			System.Type typeToDeserialize = null;
 			// Rebinds to the running assembly so saves still load after the assembly version
 			// changes.
 			assemblyName = System.Reflection.Assembly.GetExecutingAssembly().FullName;
-			typeToDeserialize = System.Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
-			return typeToDeserialize;
+			return System.Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
 		}
 		
 		return null;

@@ -44,7 +44,7 @@ public class SoundPlayer : MonoBehaviour {
 		if (gameObject.GetComponent<AudioSource>().clip == null) yield break;
 		
 		//Cuando el clip de carga, reproducimos el sonido
-		gameObject.GetComponent<AudioSource>().audio.Play();
+		gameObject.GetComponent<AudioSource>().Play();
 		yield return new WaitForSeconds(gameObject.audio.clip.length);	
 
 		// Cleared so the same sound can be requested again.

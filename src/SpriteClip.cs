@@ -31,7 +31,7 @@ public class SpriteClip {
 		TotalFrames = totalFrames;
 		// With 30 total frames at 15 fps, Length is 2 seconds. An fps of 0 gives an infinite
 		// Length rather than an exception.
-		Length = (float)TotalFrames / (float)fps;
+		Length = (float)TotalFrames / fps;
 		Random = false;
 	}
 
@@ -59,7 +59,7 @@ public class SpriteClip {
 		// Cells are numbered row by row from the top left: with 4 columns, cell 6 is column 2 of
 		// row 1, so the offset is (0.5, 1 - 2*size.y).
 		int cellX = (cellToUse % Columns); //The column of the cell to use
-		int cellY = (int)((float)cellToUse / Columns); //The row of the cell to use
+		int cellY = cellToUse / Columns; //The row of the cell to use
 		Vector2 offset = new Vector2(cellX * size.x, 1.0f - size.y - cellY * size.y); //The bottom left uv of the sprite. Y is counted from the top of the texture, so it is flipped here
 		
 		//In the end we just return a KeyValuePair of Vectors: the cell size and the cell offset
@@ -68,6 +68,6 @@ public class SpriteClip {
 
 	//Recalculates the Length of this animation for a different FPS
 	public void SetFPS(int fps) {
-		Length = (float)TotalFrames / (float)fps;
+		Length = (float)TotalFrames / fps;
 	}
 }

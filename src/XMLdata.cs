@@ -32,10 +32,6 @@ public class XMLdata {
 
 		using (XmlReader reader = XmlReader.Create(new StringReader(data)))
 		{
-			// These settings are never passed to anything, so they have no effect.
-			XmlWriterSettings settings = new XmlWriterSettings();
-			settings.Indent = true;
-
 			doc.Load(reader); //Load the document from the reader
 
 			XmlNodeList rootNode = doc.GetElementsByTagName("Animations");
@@ -83,9 +79,6 @@ public class XMLdata {
 
 		using (XmlReader reader = XmlReader.Create(new StringReader(data)))
 		{
-			XmlWriterSettings settings = new XmlWriterSettings();
-			settings.Indent = true;
-
 			doc.Load(reader); //Load the document from the reader
 
 			XmlNodeList rootNode = doc.GetElementsByTagName("Levels");
