@@ -108,7 +108,7 @@ public class Cannon : MonoBehaviour
 			_dir.Normalize();
 
 			// Converts to degrees and clamps the aim to 25-75 degrees above horizontal.
-			float anglein = Mathf.Asin(_dir.y) * 57.29578f;
+			float anglein = Mathf.Asin(_dir.y) * Mathf.Rad2Deg;
 			if(anglein < 25){
 				_dir = new Vector3(Mathf.Cos(25 * Mathf.PI / 180),Mathf.Sin(25 * Mathf.PI / 180), 0);
 			}else if(anglein > 75){
@@ -127,7 +127,7 @@ public class Cannon : MonoBehaviour
 			Vector3 v = _dir;
 		 	Vector3 s = new Vector3(1.0f, 1.0f, 2.5f * distance);	//Calculo para poner la palanca para los objetivos
 		 	Arm.transform.localScale = s;
-		 	float angle = 180 - Mathf.Asin(_dir.y) * 57.29578f;
+		 	float angle = 180 - Mathf.Asin(_dir.y) * Mathf.Rad2Deg;
 		
 		 	v *= _armRadius;
 		 	v = gameObject.transform.position - v * distance;

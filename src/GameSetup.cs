@@ -91,9 +91,7 @@ public class GameSetup : MonoBehaviour
 		
 		LevelScore = new int[MaxLevels];
 		LevelTime = new int[MaxLevels];
-		// The second dimension is fixed at 3 to match NumLevelGoals and the three goal slots per
-		// level.
-		LevelGoals = new bool[MaxLevels, 3];
+		LevelGoals = new bool[MaxLevels, NumLevelGoals];
 		
 		for (int i = 0; i < MaxLevels; i++)
 		{

@@ -57,7 +57,7 @@ public class Global : MonoBehaviour
 		
 		gameSetup.CurrentScore = 0;
 		gameSetup.CurrentTime = 0;
-		for (int k = 0; k < 3; k++)
+		for (int k = 0; k < gameSetup.NumLevelGoals; k++)
 			_goalsMet[k] = gameSetup.LevelGoals[gameSetup.CurrentLevel, k];
 		
 		readLevel();
@@ -378,7 +378,7 @@ public class Global : MonoBehaviour
 		_finished = true;
 		showLevelGoals = true;
 		int level = gameSetup.CurrentLevel;
-		for (int k = 0; k < 3; k++)
+		for (int k = 0; k < gameSetup.NumLevelGoals; k++)
 		{
 			GoalInfo goal = gameSetup.LevelGoalInfo[level].goalInfo[k];
 			_goalsMet[k] = _won && goal != null && goalMet(goal);
@@ -452,7 +452,7 @@ public class Global : MonoBehaviour
 		GUILayout.BeginArea(new Rect(Screen.width * 0.15f, Screen.height * 0.15f, Screen.width * 0.7f, Screen.height * 0.7f), "", "LogrosBox");
 		GUI.skin = gameSetup.GUITextSkin;
 		GUILayout.Label(langManager.GetText("LEVEL") + (gameSetup.CurrentLevel + 1), "TextoLogrosTitle");
-		for (int k = 0; k < 3; k++)
+		for (int k = 0; k < gameSetup.NumLevelGoals; k++)
 		{
 			GoalInfo goal = gameSetup.LevelGoalInfo[gameSetup.CurrentLevel].goalInfo[k];
 			if (goal == null)

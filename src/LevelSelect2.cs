@@ -42,11 +42,9 @@ public class LevelSelect2 : MonoBehaviour {
 		gameSetup = GameObject.Find("GameSetup");
 		langManager = GameObject.Find("GameSetup").GetComponent<LangManager>();
 		
-		// Three goals per level are assumed here, so every LevelGoals row must have at least three
-		// columns.
 		for(int i = 0; i < gameSetup.GetComponent<GameSetup>().MaxLevels; i++)
 		{
-			for(int j = 0; j < 3; j++)
+			for(int j = 0; j < gameSetup.GetComponent<GameSetup>().NumLevelGoals; j++)
 			{
 				if(gameSetup.GetComponent<GameSetup>().LevelGoals[i,j])
 					numTotalStars++;
@@ -238,8 +236,6 @@ public class LevelSelect2 : MonoBehaviour {
 				{
 					if(numTotalStars >= gameSetup.GetComponent<GameSetup>().LevelGoalInfo[currentLevel].numStars)
 					{		
-						// Uses NumLevelGoals here, while star counting and the goal panel use a
-						// fixed 3.
 						for(int k = 0; k < gameSetup.GetComponent<GameSetup>().NumLevelGoals; k++)
 						{
 							GUILayout.FlexibleSpace();
@@ -312,7 +308,7 @@ public class LevelSelect2 : MonoBehaviour {
 	
 		GUILayout.FlexibleSpace();
 		
-		for (int i = 0; i < 3; i++)
+		for (int i = 0; i < gameSetup.GetComponent<GameSetup>().NumLevelGoals; i++)
 		{
 			GUI.skin = _guiSkin;
 			
