@@ -5,7 +5,7 @@ using System.Collections.Generic;
 public class AudioManager : MonoBehaviour {
 
 	/// <summary>
-	/// The NU m_ MA x_ AUDIOS.
+	/// The number of sound sources made for each sound type.
 	/// </summary>
 	private const int NUM_MAX_AUDIOSOURCES = 10;
 	

@@ -35,15 +35,15 @@ public class LangManager : MonoBehaviour {
 	/// </summary>
 	public string GetText(string ID)
 	{
-		string m_Language = string.Empty;
+		string text = string.Empty;
 
-		foreach (string[] m_Lang in Language)
+		foreach (string[] row in Language)
 		{
-			if(m_Lang[0] == CurrentLang.ToString() && m_Lang[1] == ID)
-				m_Language = m_Lang[2];
+			if(row[0] == CurrentLang.ToString() && row[1] == ID)
+				text = row[2];
 		}
 
-		return m_Language;
+		return text;
 	}
 
 	void OnGUI()
@@ -113,7 +113,7 @@ public class LangManager : MonoBehaviour {
 /// Esta función lee el archivo de datos XML que controla el lenguaje del juego.
 /// Se organizará el lenguaje por idiomas.
 /// </summary>
-/// <returns>The XM ldata.</returns>
+/// <returns>One {language, ID, text} row per Lang element.</returns>
 /// <param name="data">Data.</param>
 	public List<string[]> ReadXMLLangData(string data)
 	{

@@ -221,7 +221,7 @@ public class LevelSelect : MonoBehaviour {
 			int _line = 0;
 			int _column = 0;
 			int _intBall = -1;
-			int _amountOfBalls = 0;
+			int _tabs = 0;
 			bool _onStart = true;
 			
 			
@@ -239,20 +239,20 @@ public class LevelSelect : MonoBehaviour {
 							_pair = true;
 						}
 					}
-					_amountOfBalls = 0;
+					_tabs = 0;
 					_column = 0;
 					_line++;
 					_onStart = true;
 				}else if (c == 9) {
 					//tabulator, two for pair, others for non pair lines
-					_amountOfBalls++;
+					_tabs++;
 					// Before the first ball, the tabs count up the leading indent; after it, a
 					// third tab in a row moves on by one empty column.
-					if (_amountOfBalls == 3) {
+					if (_tabs == 3) {
 						if (_onStart) {
 						} else {
 							_column = (_column+1)%(_MatrixW);
-							_amountOfBalls = 1;
+							_tabs = 1;
 						}
 					}
 				} else {
@@ -265,7 +265,7 @@ public class LevelSelect : MonoBehaviour {
 						if (_onStart) {
 							// Two leading tabs move the start by one column: with 4 tabs the row
 							// begins at column 2.
-							_column = Mathf.FloorToInt(_amountOfBalls/2);
+							_column = Mathf.FloorToInt(_tabs/2);
 							
 							_onStart = false;
 						}
@@ -274,7 +274,7 @@ public class LevelSelect : MonoBehaviour {
 						// own first cells.
 						_column = (_column+1)%(_MatrixW);
 					
-						_amountOfBalls = 0;
+						_tabs = 0;
 					}
 					
 				}

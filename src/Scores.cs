@@ -92,7 +92,7 @@ public class Scores : MonoBehaviour
 
 
 	/// <summary>
-	/// Raises the GU event.
+	/// Draws the score table, the title and the back button.
 	/// </summary>
 	private void OnGUI() 
 	{		

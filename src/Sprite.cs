@@ -140,9 +140,9 @@ public class Sprite : MonoBehaviour {
 							//Frame inicial normalmente a cero
 							0, 
 							
-							//Numero de  columnas
+							//Numero de filas
 							int.Parse (AnimData [currentindex] [2]), 
-							//Numero de filas 
+							//Numero de columnas
 							int.Parse (AnimData [currentindex] [3]), 
 							
 							//Numero de loops

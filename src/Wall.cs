@@ -14,8 +14,8 @@ public class Wall : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		wallOffset = 0;
-		Transform ChildLevelNumber = transform.FindChild("bug_animation");
-		ChildLevelNumber.GetComponent<Sprite>().Play("Idle", false, false, 0);
+		Transform bugAnimation = transform.FindChild("bug_animation");
+		bugAnimation.GetComponent<Sprite>().Play("Idle", false, false, 0);
 		curSpeed = wallSpeed;
 	}
 	
